@@ -425,12 +425,13 @@ namespace lanvoRix
                 {
                     if (!string.IsNullOrEmpty(sEventName) && !string.IsNullOrEmpty(sMetricName))
                     {
-                        // The expanded name is assigned only to the local parameter; the
-                        // measurement dictionary and dictProperties are not read in this body.
+                        // The metric name is expanded before it is sent; the measurement
+                        // dictionary keeps the keys its caller gave.
                         if (sMetricName.StartsWith("%APPNAME%"))
                         {
                             sMetricName = sMetricName.Replace("%APPNAME%", ProcessName);
                         }
+                        CloudLog.TrackEvent(sEventName, sMetricName, dblMeasurement, dictProperties);
                     }
                 }
             }

@@ -29,6 +29,7 @@ namespace iwa
             public const string IPC_ROUTE_AUTOUDATE = "autoupdate";
             public const string IPC_ROUTE_DISPLAY = "display";
 
+            public const string QUERY_NAME_ACTION = "action";
             public const string QUERY_NAME_TEXT = "text";
             public const string QUERY_NAME_PHASE = "phase";
             public const string QUERY_NAME_CURRENT_COUNT = "current_count";

@@ -44,5 +44,14 @@ namespace iwa
             return default(T);
         }
 
+        /// <summary>
+        /// Sends the message to a pipe of this machine as its own class; returns 0 when it was
+        /// sent, -1 when not.
+        /// </summary>
+        protected long Send<T>(string pipeName, T message) where T : class
+        {
+            return WIPCLocalMachineClient<T>.Send(pipeName, message) ? 0 : -1;
+        }
+
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Runtime.Serialization;
-using weldaVo.Product;
 using lanvoRix;
 
 namespace iwa
