@@ -31,11 +31,11 @@ namespace iwa.Tests
             }
         }
 
-        private static T Receive<T>(string pipeName, string link) where T : class
+        private static T Receive<T>(string pipeName, string link) where T : WIPCMessageBase
         {
             Assert.Equal(0, Run(pipeName, out string json, "/I", link));
             var message = WJsonConvert.FromJsonString<T>(json);
-            Assert.Equal("weldaVo.iwObjects." + typeof(T).Name, ((WIPCMessageBase)(object)message).TypeFullName);
+            Assert.Equal("weldaVo.iwObjects." + typeof(T).Name, message.TypeFullName);
             return message;
         }
 
