@@ -134,6 +134,7 @@ namespace iwa.Tests
             Assert.Contains("workAgentRestart=1", printed);
 
             Assert.Empty(WithFiltering(0, () => WProdCloudLog.TrackPerformance(PerformanceMetric.FileSaveTime, new Dictionary<string, double> { { "saved", 1 } })));
+            Assert.Empty(WithFiltering(0, () => WProdCloudLog.TrackPerformance(PerformanceMetric.FileSaveTime, 1)));
         }
 
         private static string Append(string instrumentationKey, params LoggingEvent[] events)

@@ -56,6 +56,7 @@ namespace iwa.Tests
             Assert.Null(WJsonConvert.SerializeDateTime(null));
             Assert.Null(WJsonConvert.SerializeDateTime(DateTime.MinValue));
             Assert.Null(WJsonConvert.SerializeDateTime(new DateTime(1753, 1, 1)));
+            Assert.Equal("1700-01-02T03:04:05.006Z", WJsonConvert.SerializeDateTime(new DateTime(1700, 1, 2, 3, 4, 5, 6, DateTimeKind.Utc)));
             Assert.Equal(utc, WJsonConvert.DeserializeDateTime("2020-01-02T03:04:05.006Z").ToUniversalTime());
             Assert.Equal(utc.AddMilliseconds(-6), WJsonConvert.DeserializeDateTime("2020-01-02 03:04:05").ToUniversalTime());
             Assert.Equal(DateTime.MinValue, WJsonConvert.DeserializeDateTime("not a date"));

@@ -115,9 +115,8 @@ namespace weldaVo.Log4NetAppender
 
                     if (loggingEvent.RenderedMessage is not null)
                     {
-                        // A context property named "Message" would make Add throw here; the catch
-                        // below then drops the whole entry.
-                        properties.Add("Message", RenderLoggingEvent(loggingEvent));
+                        // The rendered message takes the place of a context property named "Message".
+                        properties["Message"] = RenderLoggingEvent(loggingEvent);
                     }
                 }
                 else if (loggingEvent.RenderedMessage is not null)

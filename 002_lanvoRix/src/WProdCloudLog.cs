@@ -338,7 +338,7 @@ namespace lanvoRix
         {
             // For ApplicationStartupTime the event name is "startupTime" and the metric name is
             // "%APPNAME%startupTime". Types with no mapping, such as FileSaveTime and
-            // PluginLoadTime, give null for both.
+            // PluginLoadTime, give null for both, and are skipped.
             string sEventName = GetEventNameFromType(nType);
             string sMetricName = GetMetricNameFromType(nType);
             // Only the dictionary key is expanded here. A process named "client" gives the key
@@ -347,7 +347,7 @@ namespace lanvoRix
             TrackPerformance(PreferredServerUrl,
                              sEventName,
                              sMetricName,
-                             new Dictionary<string, double>() { { sCustomMetricName, dblMeasurement } },
+                             new Dictionary<string, double>() { { sCustomMetricName ?? string.Empty, dblMeasurement } },
                              null);
         }
 

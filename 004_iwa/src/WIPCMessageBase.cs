@@ -4,7 +4,7 @@ using System.Runtime.Serialization;
 namespace iwa
 {
     [DataContract]
-    public class WIPCMessageBase
+    public class WIPCMessageBase : IExtensibleDataObject
     {
         /// <summary>
         /// serializer will automatically handle behind-the-scene fields

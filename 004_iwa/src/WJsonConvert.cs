@@ -68,10 +68,9 @@ namespace iwa
             if (!dt.HasValue)
                 return null;
 
-            // MinValue, MaxValue and the SqlDateTime limits count as "no date" and give null. The
-            // SqlDateTime cast throws for dates before 1753.
+            // MinValue, MaxValue and the SqlDateTime limits count as "no date" and give null.
             if (dt.Value == DateTime.MinValue || dt.Value == DateTime.MaxValue ||
-                (SqlDateTime)dt.Value == SqlDateTime.MinValue || (SqlDateTime)dt.Value == SqlDateTime.MaxValue)
+                dt.Value == SqlDateTime.MinValue.Value || dt.Value == SqlDateTime.MaxValue.Value)
             {
                 return null;
             }
