@@ -104,7 +104,7 @@ namespace weldaVo.Log4NetAppender
                     }
                 }
 
-                var serverityLevel = MapSeverityLevel(loggingEvent.Level);
+                var severityLevel = MapSeverityLevel(loggingEvent.Level);
                 var text = string.Empty;
 
                 if (loggingEvent.ExceptionObject is not null)
@@ -124,9 +124,9 @@ namespace weldaVo.Log4NetAppender
                     text = RenderLoggingEvent(loggingEvent);
                 }
 
-                if (serverityLevel.HasValue)
+                if (severityLevel.HasValue)
                 {
-                    Client.TrackTrace(text, serverityLevel.Value, properties);
+                    Client.TrackTrace(text, severityLevel.Value, properties);
                 }
                 else
                 {
@@ -179,9 +179,9 @@ namespace weldaVo.Log4NetAppender
             return nodeName;
         }
 
-        private static SeverityLevel? MapSeverityLevel(Level logginEventLevel)
+        private static SeverityLevel? MapSeverityLevel(Level loggingEventLevel)
         {
-            if (logginEventLevel is null)
+            if (loggingEventLevel is null)
             {
                 // A null level yields no severity, and the trace is then sent without one.
                 return null;
@@ -190,19 +190,19 @@ namespace weldaVo.Log4NetAppender
             // Level values ascend with severity, so each branch takes a half-open band: for
             // example DEBUG (30000) is below INFO (40000) and maps to Verbose, while WARN (60000)
             // lies in [WARN, ERROR) and maps to Warning.
-            if ((int)logginEventLevel.Value < (int)Level.Info.Value)
+            if (loggingEventLevel.Value < Level.Info.Value)
             {
                 return SeverityLevel.Verbose;
             }
-            else if ((int)logginEventLevel.Value < (int)Level.Warn.Value)
+            else if (loggingEventLevel.Value < Level.Warn.Value)
             {
                 return SeverityLevel.Information;
             }
-            else if ((int)logginEventLevel.Value < (int)Level.Error.Value)
+            else if (loggingEventLevel.Value < Level.Error.Value)
             {
                 return SeverityLevel.Warning;
             }
-            else if ((int)logginEventLevel.Value < (int)Level.Severe.Value)
+            else if (loggingEventLevel.Value < Level.Severe.Value)
             {
                 return SeverityLevel.Error;
             }
