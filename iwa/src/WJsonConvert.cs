@@ -3,7 +3,6 @@ using System.Runtime.Serialization.Json;
 using System.Text;
 using System.IO;
 using System.Data.SqlTypes;
-using System.Data.SqlClient;
 using System.Globalization;
 
 namespace iwa
@@ -12,23 +11,21 @@ namespace iwa
     {
         public static string ToJsonString<T>(T input) where T : class
         {
-            string jsonString = string.Empty;
-            using (MemoryStream stream1 = new MemoryStream())
+            using (MemoryStream stream = new MemoryStream())
             {
                 // UseSimpleDictionaryFormat writes dictionaries as plain JSON objects instead of
                 // key/value arrays.
                 DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(T), new DataContractJsonSerializerSettings{UseSimpleDictionaryFormat=true });
                 
-                ser.WriteObject(stream1, input);
+                ser.WriteObject(stream, input);
                 // GetBuffer returns the whole internal buffer, including unused zero bytes past
                 // the written length.
-                byte[] bytes = stream1.GetBuffer();
+                byte[] bytes = stream.GetBuffer();
                 // Cuts the text at the first zero byte; UTF-8 JSON holds no raw zero byte, so this
                 // drops only the unused buffer tail.
                 int u8NullIndex = Array.IndexOf<byte>(bytes, 0);   // 0 is null character after encode to utf-8 string
-                jsonString = Encoding.UTF8.GetString(stream1.GetBuffer(), 0, (u8NullIndex == -1 ? bytes.Length : u8NullIndex));
+                return Encoding.UTF8.GetString(bytes, 0, (u8NullIndex == -1 ? bytes.Length : u8NullIndex));
             }
-            return jsonString;
         }
 
         public static T FromJsonString<T>(string input) where T : class
@@ -38,13 +35,11 @@ namespace iwa
             {
                 return default(T);
             }
-            T result = default(T);
-            using (MemoryStream stream1 = new MemoryStream(Encoding.UTF8.GetBytes(input)))
+            using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(input)))
             {
                 DataContractJsonSerializer ser = new DataContractJsonSerializer(typeof(T), new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true });
-                result = ser.ReadObject(stream1) as T;
+                return ser.ReadObject(stream) as T;
             }
-            return result;
         }
 
         public static object FromJsonString(Type t, string input)
@@ -53,13 +48,11 @@ namespace iwa
             {
                 return null;
             }
-            object result = null;
-            using (MemoryStream stream1 = new MemoryStream(Encoding.UTF8.GetBytes(input)))
+            using (MemoryStream stream = new MemoryStream(Encoding.UTF8.GetBytes(input)))
             {
                 DataContractJsonSerializer ser = new DataContractJsonSerializer(t, new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true });
-                result = ser.ReadObject(stream1);
+                return ser.ReadObject(stream);
             }
-            return result;
         }
 
 
@@ -79,10 +72,9 @@ namespace iwa
             var univDateTime = dt.Value.ToUniversalTime();
 
             // This format yyyy-mm-ddThh:mm:ss:fffZ is an ISO 8601 UTC format (note Z is included).
-            string strdate = string.Format("{0:0000}-{1:00}-{2:00}T{3:00}:{4:00}:{5:00}.{6:000}Z",
+            return string.Format("{0:0000}-{1:00}-{2:00}T{3:00}:{4:00}:{5:00}.{6:000}Z",
                 univDateTime.Year, univDateTime.Month, univDateTime.Day, univDateTime.Hour,
                 univDateTime.Minute, univDateTime.Second, univDateTime.Millisecond);
-            return strdate;
         }
 
         public static DateTime DeserializeDateTime(string s)
@@ -90,7 +82,7 @@ namespace iwa
             DateTime dt;
             // The TryParse result is ignored, so bad input returns DateTime.MinValue; input with
             // no zone is taken as UTC.
-            DateTime.TryParse(s, System.Globalization.CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out dt);
+            DateTime.TryParse(s, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out dt);
             return dt;
         }
     }
