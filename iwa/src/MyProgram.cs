@@ -1,8 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
-using System.Linq;
-using System.Security.Policy;
 using System.Windows.Forms;
 using lanvoRix;
 
@@ -67,15 +65,12 @@ namespace iwa
             {
                 if (args != null)
                 {
-                    var cmdLineArgsText = string.Join(" ", args);
-                    Log.Info("arguments: " + cmdLineArgsText);
+                    Log.Info("arguments: " + string.Join(" ", args));
                 }
-                var sessionId = Process.GetCurrentProcess().SessionId;
-                Log.Info(string.Format("The current process session ID is {0}.", sessionId));
+                Log.Info(string.Format("The current process session ID is {0}.", Process.GetCurrentProcess().SessionId));
                 using (System.Security.Principal.WindowsIdentity curIdentity = System.Security.Principal.WindowsIdentity.GetCurrent())
                 {
-                    var running = curIdentity.IsSystem;
-                    Log.Info(string.Format("runningUnderSystemIdentity: {0}", running));
+                    Log.Info(string.Format("runningUnderSystemIdentity: {0}", curIdentity.IsSystem));
                 }
             }
             catch
