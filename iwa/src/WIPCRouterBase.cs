@@ -34,7 +34,7 @@ namespace iwa
                 throw new ArgumentNullException("value");
             }
 
-            foreach (T item in (T[])Enum.GetValues(typeof(T)))
+            foreach (T item in Enum.GetValues(typeof(T)))
             {
                 if (string.Compare(item.ToString(), value, true) == 0)
                 {
